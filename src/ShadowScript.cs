@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; attaching it does nothing.
+/// </summary>
+public class ShadowScript : MonoBehaviour {
+    // Start is called before the first frame update
+    void Start () {
+    }
+}
