@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.AI;
 /// <summary>
 /// Waypoint follower driven by coroutines rather than Update; root motion moves the body, the
 /// coroutines only steer and react.
