@@ -1,0 +1,103 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Base of the level scripts: holds the spawn settings that each level fills in, creates the
+/// enemies and counts them off as they die. Each level decides in ManageEnemies what comes next.
+/// </summary>
+public class LEVELCNTRL : MonoBehaviour
+{
+    public static LEVELCNTRL Instance;
+
+    /// <summary>
+    /// The enemy prefabs; the first argument of CreateEnemy is an index into this array.
+    /// </summary>
+    public GameObject[] enemies;
+
+    public int killsTarget;
+    public int maxEscapes;
+
+    protected bool carsHavePuskuri;
+    protected int enemiesNumb, totEnemiesNumb;
+    protected int stage, wave, phase, phaseFinal, waveFinal, finalStage;
+    protected int maxEnemies, maxEnemyTypes, enemyType;
+    protected bool speedAdj;
+    protected float healthMultiplier = 1f;
+    protected int speedMin, speedMax;
+    protected float panicSpeedMin, panicSpeedMax;
+    protected float minIdle, maxIdle;
+    protected int sightRangeMin, sightRangeMax;
+    protected int escapeProb, fightProb, huntProb, retaliationRad;
+    protected float startTime, incr;
+    protected Transform friend;
+    protected int curFriendWP;
+    protected GameObject[] fe, _locs;
+
+    public virtual void Start()
+    {
+        Instance = this;
+    }
+
+    /// <summary>
+    /// Takes every active object tagged "spawn" as a spawn point.
+    /// </summary>
+    protected void GetSpawns()
+    {
+        fe = GameObject.FindGameObjectsWithTag("spawn");
+        _locs = fe;
+    }
+
+    /// <summary>
+    /// After the delay, makes enemies[enemy] at a random spawn point: one near the player when
+    /// nearPlayer is set and SuitableSpawnTester has any, else one of the non-empty _locs slots.
+    /// OnCreate waits one frame so that the zombie's own Start has run.
+    /// </summary>
+    protected IEnumerator CreateEnemy(int enemy, float delay, int speed, bool bomb, float animSpeed, bool nearPlayer)
+    {
+        yield return new WaitForSeconds(delay);
+        Transform spawn;
+        if (nearPlayer && SuitableSpawnTester.suitSpawns.Count > 0)
+        {
+            spawn = SuitableSpawnTester.suitSpawns[Random.Range(0, SuitableSpawnTester.suitSpawns.Count)];
+        }
+        else
+        {
+            List<GameObject> points = new List<GameObject>();
+            foreach (GameObject loc in _locs)
+            {
+                if (loc)
+                {
+                    points.Add(loc);
+                }
+            }
+            spawn = points[Random.Range(0, points.Count)].transform;
+        }
+        GameObject zombie = Instantiate(enemies[enemy], spawn.position, spawn.rotation);
+        zombie.GetComponent<ToRagdollEnemy>().health *= healthMultiplier;
+        yield return null;
+        zombie.GetComponent<AiZombie>().OnCreate(speed, bomb, animSpeed);
+    }
+
+    /// <summary>
+    /// Each level decides here which enemies come next; levels also call it by name through Invoke.
+    /// </summary>
+    protected virtual void ManageEnemies()
+    {
+    }
+
+    /// <summary>
+    /// Asked by the escorted friend at each of its waypoints; true keeps it waiting there until
+    /// the level calls Civilian.StartMoving.
+    /// </summary>
+    public virtual bool FriendSetEnemies()
+    {
+        return false;
+    }
+
+    public void ZombieDied(Transform zombie)
+    {
+        enemiesNumb--;
+        ManageEnemies();
+    }
+}
