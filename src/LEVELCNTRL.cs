@@ -18,21 +18,21 @@ public class LEVELCNTRL : MonoBehaviour
     public int killsTarget;
     public int maxEscapes;
 
-    protected bool carsHavePuskuri;
-    protected int enemiesNumb, totEnemiesNumb;
-    protected int stage, wave, phase, phaseFinal, waveFinal, finalStage;
-    protected int maxEnemies, maxEnemyTypes, enemyType;
-    protected bool speedAdj;
-    protected float healthMultiplier = 1f;
-    protected int speedMin, speedMax;
-    protected float panicSpeedMin, panicSpeedMax;
-    protected float minIdle, maxIdle;
-    protected int sightRangeMin, sightRangeMax;
-    protected int escapeProb, fightProb, huntProb, retaliationRad;
-    protected float startTime, incr;
-    protected Transform friend;
-    protected int curFriendWP;
-    protected GameObject[] fe, _locs;
+    public bool carsHavePuskuri;
+    public int enemiesNumb, totEnemiesNumb;
+    public int stage, wave, phase, phaseFinal, waveFinal, finalStage;
+    public int maxEnemies, maxEnemyTypes, enemyType;
+    public bool speedAdj;
+    public float healthMultiplier = 1f;
+    public int speedMin, speedMax;
+    public float panicSpeedMin, panicSpeedMax;
+    public float minIdle, maxIdle;
+    public int sightRangeMin, sightRangeMax;
+    public int escapeProb, fightProb, huntProb, retaliationRad;
+    public float startTime, incr;
+    public Transform friend;
+    public int curFriendWP;
+    public GameObject[] fe, _locs;
 
     public virtual void Start()
     {

@@ -50,8 +50,14 @@ namespace UnityEngine
             return go;
         }
 
-        public static void SetScene(string name)
+        /// <summary>
+        /// Leaves the current scene (its objects get OnDisable and OnDestroy) for an empty one of
+        /// that name; time and saved preferences go on.
+        /// </summary>
+        public static void LoadScene(string name)
         {
+            Unload();
+            started = false;
             SceneManagement.SceneManager.activeName = name;
         }
 
@@ -136,8 +142,7 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            Unload();
-            started = false;
+            LoadScene("");
             frame = 0;
             fixedTime = 0f;
             Time.time = 0f;
@@ -146,7 +151,6 @@ namespace UnityEngine
             AudioListener.volume = 1f;
             PlayerPrefs.values.Clear();
             Random.source = new System.Random(1);
-            SetScene("");
         }
 
         static void Unload()
