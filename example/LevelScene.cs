@@ -27,6 +27,7 @@ public class LevelScene
     public PlayerManager player;
     public PlayerStats stats;
     public Civilian friend, civilian;
+    public PlayerCar car;
     public List<GameObject> ready = new List<GameObject>();
 
     public static GameObject Make(string name, Vector3 position, Transform parent = null)
@@ -203,6 +204,31 @@ public class LevelScene
         return fw;
     }
 
+    /// <summary>
+    /// Level 12's ride: the player's car (layer 15) drives into a detector that turns it, starts
+    /// the cut scene and lets the gang of five out.
+    /// </summary>
+    public static PlayerCar CarRide(Transform[] attack, GameObject explosion)
+    {
+        GameObject c = Make("PlayerCar", new Vector3(-60f, 0f, -5f));
+        c.layer = 15;
+        c.AddComponent<Rigidbody>().isKinematic = true;
+        c.AddComponent<SphereCollider>().radius = 1f;
+        c.AddComponent<AudioSource>();
+        PlayerCar car = c.AddComponent<PlayerCar>();
+        car.speed = 4f;
+        GameObject d = Make("TurnDetector", new Vector3(20f, 0f, -5f));
+        d.AddComponent<SphereCollider>().isTrigger = true;
+        d.AddComponent<MeshRenderer>();
+        PlayerCarDetector detector = d.AddComponent<PlayerCarDetector>();
+        detector.turn = true;
+        detector.gang = Make("carGang", new Vector3(0f, 0f, 35f));
+        for (int i = 0; i < 5; i++)
+            ReadyZombie("CarGang" + i, new Vector3(-10f + 5f * i, 0f, 36f), attack, explosion).transform.parent = detector.gang.transform;
+        detector.gang.SetActive(false);
+        return car;
+    }
+
     public static int LevelNumber(string levelName)
     {
         return int.Parse(levelName.Substring(5));
@@ -291,6 +317,9 @@ public class LevelScene
             bomb.enabled = false;
             barrels.barrels.Add(barrel.transform);
         }
+
+        if (levelName == "Level12")
+            scene.car = CarRide(attack, explosion);
 
         scene.zombiePrefab = Driver.Prefab(Zombie("Zombie", Vector3.zero, explosion));
         GameObject lvl = Make("Level", Vector3.zero);

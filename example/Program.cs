@@ -9,6 +9,10 @@ using UnityEngine;
 public static class Program
 {
     const float TimeLimit = 600f;
+    /// <summary>
+    /// How long the player takes to aim at a zombie that has just appeared.
+    /// </summary>
+    const float ReactionTime = 1f;
 
     public static void Main(string[] args)
     {
@@ -39,6 +43,7 @@ public static class Program
     public static bool Play(LevelScene scene, float limit)
     {
         HashSet<ToRagdollEnemy> dead = new HashSet<ToRagdollEnemy>();
+        Dictionary<ToRagdollEnemy, float> seen = new Dictionary<ToRagdollEnemy, float>();
         int stage = -1;
         Driver.Step();
         while (Time.time < limit)
@@ -54,22 +59,19 @@ public static class Program
                     dead.Add(z);
                     Console.WriteLine(Stamp() + z.name + " killed (" + dead.Count + " kills)");
                 }
-                else if (target == null)
+                else if (!seen.ContainsKey(z))
+                {
+                    seen[z] = Time.time;
+                }
+                else if (target == null && Time.time - seen[z] >= ReactionTime)
                 {
                     target = z;
                 }
             }
-            if (target != null)
-            {
-                Transform gun = scene.weapon.gun;
-                gun.rotation = Quaternion.LookRotation(target.head.transform.position - gun.position);
-            }
-            scene.weapon.SetFiring(target != null);
-            Driver.Step();
             if (scene.level.stage != stage)
             {
                 stage = scene.level.stage;
-                Console.WriteLine(Stamp() + "stage " + stage + ", enemies counted: " + scene.level.enemiesNumb);
+                Console.WriteLine(Stamp() + "level at stage " + stage + ", enemies counted: " + scene.level.enemiesNumb);
             }
             if (scene.completePanel.activeSelf)
             {
@@ -81,6 +83,13 @@ public static class Program
                 Console.WriteLine(Stamp() + "Level failed");
                 return true;
             }
+            if (target != null)
+            {
+                Transform gun = scene.weapon.gun;
+                gun.rotation = Quaternion.LookRotation(target.head.transform.position - gun.position);
+            }
+            scene.weapon.SetFiring(target != null);
+            Driver.Step();
         }
         return false;
     }

@@ -72,7 +72,7 @@ public class Level12 : LEVELCNTRL
             }
             else if (spawn.name == "Spawn5")
             {
-                _locs[3] = spawn;
+                _locs[4] = spawn;
             }
         }
         // First wave starts 3.5 seconds after Start.
