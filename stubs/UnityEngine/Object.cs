@@ -154,7 +154,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly)
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly)
                         continue;
                     if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField)))
                         yield return f;
