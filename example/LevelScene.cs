@@ -39,6 +39,17 @@ public class LevelScene
         return go;
     }
 
+    /// <summary>
+    /// A round collider: a capsule no taller than it is wide.
+    /// </summary>
+    public static CapsuleCollider Ball(GameObject go, float radius)
+    {
+        CapsuleCollider c = go.AddComponent<CapsuleCollider>();
+        c.radius = radius;
+        c.height = 2f * radius;
+        return c;
+    }
+
     public static T Asset<T>(string name) where T : UnityEngine.Object, new()
     {
         return new T { name = name };
@@ -112,7 +123,7 @@ public class LevelScene
     {
         GameObject limb = Make(name, zombie.transform.position + new Vector3(x, y, 0f), zombie.transform);
         limb.layer = PartLayer;
-        limb.AddComponent<SphereCollider>().radius = radius;
+        Ball(limb, radius);
         return limb;
     }
 
@@ -133,7 +144,7 @@ public class LevelScene
     {
         GameObject b = Make(name, position);
         b.layer = BarrelLayer;
-        b.AddComponent<SphereCollider>().radius = 0.4f;
+        Ball(b, 0.4f);
         MetalBarrel barrel = b.AddComponent<MetalBarrel>();
         barrel.explosion = explosion;
         b.AddComponent<BarrelDestroyed>();
@@ -197,7 +208,7 @@ public class LevelScene
         fw.rocketLauncher.SetActive(false);
         GameObject rocket = Make("Rocket", Vector3.zero);
         rocket.AddComponent<Rigidbody>().isKinematic = true;
-        rocket.AddComponent<SphereCollider>().radius = 0.2f;
+        Ball(rocket, 0.2f);
         rocket.AddComponent<AudioSource>();
         rocket.AddComponent<MoveRocket>().explosion = explosion;
         fw.rocket = Driver.Prefab(rocket);
@@ -213,12 +224,12 @@ public class LevelScene
         GameObject c = Make("PlayerCar", new Vector3(-60f, 0f, -5f));
         c.layer = 15;
         c.AddComponent<Rigidbody>().isKinematic = true;
-        c.AddComponent<SphereCollider>().radius = 1f;
+        Ball(c, 1f);
         c.AddComponent<AudioSource>();
         PlayerCar car = c.AddComponent<PlayerCar>();
         car.speed = 4f;
         GameObject d = Make("TurnDetector", new Vector3(20f, 0f, -5f));
-        d.AddComponent<SphereCollider>().isTrigger = true;
+        Ball(d, 0.5f).isTrigger = true;
         d.AddComponent<MeshRenderer>();
         PlayerCarDetector detector = d.AddComponent<PlayerCarDetector>();
         detector.turn = true;

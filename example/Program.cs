@@ -52,7 +52,7 @@ public static class Program
             foreach (Transform camTarget in CivilianMngr.Instance.enemies)
             {
                 ToRagdollEnemy z = camTarget ? camTarget.GetComponentInParent<ToRagdollEnemy>() : null;
-                if (z == null || dead.Contains(z) || !z.gameObject.activeInHierarchy)
+                if (z == null || dead.Contains(z))
                     continue;
                 if (!z.GetComponent<Animator>().enabled)
                 {

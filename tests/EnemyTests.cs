@@ -232,7 +232,7 @@ public class EnemyTests : SceneTest
     {
         GameObject z = Zombie(Far);
         GameObject t = LevelScene.Make("Tasker", Far + Vector3.back * 10f);
-        t.AddComponent<SphereCollider>().isTrigger = true;
+        LevelScene.Ball(t, 0.5f).isTrigger = true;
         MeshRenderer mr = t.AddComponent<MeshRenderer>();
         SpawnTasker st = t.AddComponent<SpawnTasker>();
         st.waypoints = new[] { s.civilian.transform };

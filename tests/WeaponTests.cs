@@ -22,7 +22,7 @@ public class WeaponTests : SceneTest
     {
         GameObject g = LevelScene.Make("Ball", p);
         g.layer = layer;
-        g.AddComponent<SphereCollider>().radius = r;
+        LevelScene.Ball(g, r);
         if (mass > 0f)
             g.AddComponent<Rigidbody>().mass = mass;
         return g;
@@ -49,7 +49,7 @@ public class WeaponTests : SceneTest
         ToRagdollEnemy z = s.ready[0].GetComponent<ToRagdollEnemy>();
         z.health = 1000f;
         Driver.Step();
-        s.weapon.gun.LookAt(z.spine.transform);
+        s.weapon.gun.LookAt(z.spine.transform.position);
         s.weapon.SetFiring(true);
         Driver.Run(0.5f);
         Assert.Equal(800f, z.health);
@@ -96,7 +96,7 @@ public class WeaponTests : SceneTest
         z.health = 1000f;
         Driver.Step();
         pad.touched = true;
-        s.weapon.gun.LookAt(z.spine.transform);
+        s.weapon.gun.LookAt(z.spine.transform.position);
         s.weapon.SetFiring(true);
         Driver.Step();
         ui.SetActive(false);
@@ -213,7 +213,7 @@ public class WeaponTests : SceneTest
         HashSet<AudioClip> heard = new HashSet<AudioClip>();
         for (int i = 0; i < 30; i++)
         {
-            GameObject e = Object.Instantiate(prefab);
+            GameObject e = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
             Driver.Step();
             heard.Add(Assert.Single(e.GetComponent<AudioSource>().played));
         }

@@ -25,7 +25,7 @@ public class WorldTests : SceneTest
         GameObject go = LevelScene.Make(name, position);
         go.layer = layer;
         go.AddComponent<Rigidbody>().velocity = velocity;
-        go.AddComponent<SphereCollider>().radius = radius;
+        LevelScene.Ball(go, radius);
         return go;
     }
 
@@ -35,9 +35,7 @@ public class WorldTests : SceneTest
     static GameObject Trigger(string name, Vector3 position, float radius = 0.5f)
     {
         GameObject go = LevelScene.Make(name, position);
-        SphereCollider c = go.AddComponent<SphereCollider>();
-        c.isTrigger = true;
-        c.radius = radius;
+        LevelScene.Ball(go, radius).isTrigger = true;
         go.AddComponent<MeshRenderer>();
         return go;
     }
@@ -212,7 +210,7 @@ public class WorldTests : SceneTest
         CarAiMove car = AiCar(new[] { Make("wp", 0, 0, 100).transform });
         Rigidbody rb = car.GetComponent<Rigidbody>();
         rb.mass = 1000f;
-        SphereCollider wreck = Make("Wreck", 0, 0, 0, car.transform).AddComponent<SphereCollider>();
+        CapsuleCollider wreck = LevelScene.Ball(Make("Wreck", 0, 0, 0, car.transform), 0.5f);
         wreck.enabled = false;
         car.collis = new Collider[] { wreck };
         GameObject rider = LevelScene.Zombie("Driver", new Vector3(0f, 2f, 0f), LevelScene.Explosion());
@@ -240,7 +238,7 @@ public class WorldTests : SceneTest
     public void J33_PreSpawner_PlacesPooledCarsAlongMinusZ()
     {
         CarMove prefab = TrafficCar(Vector3.zero, 1f);
-        prefab.tag = "car";
+        prefab.gameObject.tag = "car";
         Driver.Prefab(prefab.gameObject);
         Make("CarPooler", 0, 0, 0).AddComponent<CarPooler>().cars = new[] { prefab.gameObject };
         GameObject spawner = Make("PreSpawner", 5, 0, 0);
@@ -289,11 +287,11 @@ public class WorldTests : SceneTest
         Prop(Vector3.zero, new Vector3(0f, 0f, 5f), mass, put);
         GameObject standing = Make("Standing", 0, 0, 2);
         standing.layer = 13;
-        standing.AddComponent<SphereCollider>();
+        LevelScene.Ball(standing, 0.5f);
         standing.AddComponent<PutRigidbody>().mass = 6f;
         GameObject part = Make("Part", 0, 0, 2, standing.transform);
         part.layer = 13;
-        part.AddComponent<SphereCollider>();
+        LevelScene.Ball(part, 0.5f);
         GameObject inner = Make("Inner", 0, 0, 2, part.transform);
         inner.layer = 13;
         Driver.Run(1f);
@@ -310,10 +308,12 @@ public class WorldTests : SceneTest
     public void PropCrash_CrashSoundAtMostEveryHalfSecond(bool put)
     {
         AudioSource crashes = Crashes();
-        Prop(Vector3.zero, new Vector3(0f, 0f, 10f), 1f, put).GetComponent<SphereCollider>().radius = 0.1f;
+        CapsuleCollider small = Prop(Vector3.zero, new Vector3(0f, 0f, 10f), 1f, put).GetComponent<CapsuleCollider>();
+        small.radius = 0.1f;
+        small.height = 0.2f;
         // Ten bumps 0.15 s apart: sounds at the first, fifth and ninth.
         for (int i = 1; i <= 10; i++)
-            Make("Bump", 0, 0, 1.5f * i).AddComponent<SphereCollider>().radius = 0.1f;
+            LevelScene.Ball(Make("Bump", 0, 0, 1.5f * i), 0.1f);
         Driver.Run(2f);
         Assert.Equal(3, crashes.played.Count);
     }
@@ -358,7 +358,7 @@ public class WorldTests : SceneTest
         CessnaFly cessna = plane.AddComponent<CessnaFly>();
         GameObject wing = Make("Wing", 0, 5, 0, plane.transform);
         wing.layer = 22;
-        wing.AddComponent<SphereCollider>();
+        LevelScene.Ball(wing, 0.5f);
         Prop(Vector3.zero, new Vector3(0f, 5f, 0f), 2f, put);
         Driver.Run(5f);
         Near(new Vector3(0f, -0.866f, 0.5f), plane.transform.forward);
@@ -373,7 +373,7 @@ public class WorldTests : SceneTest
         walker.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 3f);
         GameObject prop = Make("Crate", 0, 0.9f, 3);
         prop.layer = 13;
-        prop.AddComponent<SphereCollider>();
+        LevelScene.Ball(prop, 0.5f);
         prop.AddComponent<PutRigidbody>().mass = mass;
         Driver.Run(1f);
         Assert.Equal(topples, prop.GetComponent<Rigidbody>() != null);

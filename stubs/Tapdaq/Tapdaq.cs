@@ -20,12 +20,9 @@ namespace Tapdaq
 
     public class TDVideoReward
     {
-        internal TDVideoReward(string tag)
+        internal TDVideoReward()
         {
-            this.tag = tag;
         }
-
-        public string tag { get; }
     }
 
     public static class TDCallbacks
@@ -38,7 +35,7 @@ namespace Tapdaq
         {
             TDAdEvent e = new TDAdEvent("REWARD_AD");
             AdWillDisplay?.Invoke(e);
-            RewardVideoValidated?.Invoke(new TDVideoReward(tag));
+            RewardVideoValidated?.Invoke(new TDVideoReward());
             AdClosed?.Invoke(e);
         }
     }

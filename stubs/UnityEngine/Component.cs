@@ -25,12 +25,6 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
         public bool CompareTag(string other)
         {
             return owner.CompareTag(other);

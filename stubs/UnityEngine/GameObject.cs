@@ -21,7 +21,7 @@ namespace UnityEngine
             Driver.Register(this);
         }
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }

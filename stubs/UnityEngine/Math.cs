@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public float x, y;
 
-        public Vector2(float x, float y)
+        internal Vector2(float x, float y)
         {
             this.x = x;
             this.y = y;
@@ -27,13 +27,11 @@ namespace UnityEngine
         }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-        public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
+        internal static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
+        internal static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -47,17 +45,17 @@ namespace UnityEngine
             }
         }
 
-        public static float Distance(Vector3 a, Vector3 b)
+        internal static float Distance(Vector3 a, Vector3 b)
         {
             return (a - b).magnitude;
         }
 
-        public static float Dot(Vector3 a, Vector3 b)
+        internal static float Dot(Vector3 a, Vector3 b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z;
         }
 
-        public static Vector3 Cross(Vector3 a, Vector3 b)
+        internal static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
@@ -114,7 +112,7 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
             double half = angle * Math.PI / 360.0;
@@ -203,7 +201,7 @@ namespace UnityEngine
             return LookRotation(forward, Vector3.up);
         }
 
-        public static Quaternion Inverse(Quaternion q)
+        internal static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
@@ -246,18 +244,17 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Infinity = float.PositiveInfinity;
-        public const float PI = (float)Math.PI;
-        public const float Rad2Deg = 180f / PI;
+        internal const float PI = (float)Math.PI;
+        internal const float Rad2Deg = 180f / PI;
 
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-        public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+        internal static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Abs(float f) { return Math.Abs(f); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
+        internal static float Abs(float f) { return Math.Abs(f); }
+        internal static float Max(float a, float b) { return Math.Max(a, b); }
 
         public static float SmoothStep(float from, float to, float t)
         {
@@ -266,7 +263,7 @@ namespace UnityEngine
             return from + (to - from) * t;
         }
 
-        public static float DeltaAngle(float current, float target)
+        internal static float DeltaAngle(float current, float target)
         {
             float d = (target - current) % 360f;
             if (d < 0)
@@ -277,7 +274,7 @@ namespace UnityEngine
         /// <summary>
         /// A critically damped spring toward target, its speed capped at maxSpeed.
         /// </summary>
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
+        internal static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
         {
             float dt = Time.deltaTime;
             smoothTime = Max(0.0001f, smoothTime);

@@ -68,16 +68,6 @@ namespace UnityEngine
             Driver.ScheduleDestroy(obj, t);
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Copy(original, null, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Copy(original, null, null, parent);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Copy(original, position, rotation, null);

@@ -44,22 +44,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        internal override Vector3 Center
-        {
-            get { return transform.position + transform.rotation * center; }
-        }
-
-        internal override float Radius
-        {
-            get { return radius; }
-        }
-    }
-
     /// <summary>
     /// Taken as the sphere round its center that holds the whole capsule.
     /// </summary>
@@ -90,7 +74,7 @@ namespace UnityEngine
         public float drag;
         public float angularDrag = 0.05f;
         public Vector3 velocity;
-        public Vector3 angularVelocity;
+        internal Vector3 angularVelocity;
         public bool isKinematic;
         [NonSerialized] Vector3 pendingVelocity, pendingSpin;
 
@@ -156,8 +140,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = ~0;
+        internal const int DefaultRaycastLayers = ~4;
+        internal const int AllLayers = ~0;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static List<Collider> Colliders(int layerMask)

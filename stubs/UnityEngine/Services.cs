@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        internal static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
     }
 

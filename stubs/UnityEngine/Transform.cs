@@ -15,13 +15,13 @@ namespace UnityEngine
         [NonSerialized] Transform parentT;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
-        public Vector3 localPosition
+        internal Vector3 localPosition
         {
             get { return localPos; }
             set { localPos = value; }
         }
 
-        public Quaternion localRotation
+        internal Quaternion localRotation
         {
             get { return localRot; }
             set { localRot = value; }
@@ -68,7 +68,7 @@ namespace UnityEngine
             get { return parentT == null ? this : parentT.root; }
         }
 
-        public int childCount
+        internal int childCount
         {
             get { return children.Count; }
         }
@@ -124,11 +124,6 @@ namespace UnityEngine
         public void LookAt(Vector3 worldPosition)
         {
             rotation = Quaternion.LookRotation(worldPosition - position);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
