@@ -73,12 +73,12 @@ public static class Program
                 stage = scene.level.stage;
                 Console.WriteLine(Stamp() + "level at stage " + stage + ", enemies counted: " + scene.level.enemiesNumb);
             }
-            if (scene.completePanel.activeSelf)
+            if (GameObject.Find(scene.completePanel.name))
             {
                 Console.WriteLine(Stamp() + "Level complete: level " + scene.cannon.levelNumber + ", " + scene.cannon.headshotsNmb + " headshots, progress saved");
                 return true;
             }
-            if (scene.failPanel.activeSelf)
+            if (GameObject.Find(scene.failPanel.name))
             {
                 Console.WriteLine(Stamp() + "Level failed");
                 return true;

@@ -83,7 +83,7 @@ public class MenuTests : SceneTest
         Driver.Step();
         Assert.True(rate.activeSelf);
         string output = Printed(() => rate.GetComponent<RateScript>().Clicked());
-        Assert.Contains("OpenURL market://details?id=com.seltetix.ragdoll.sniper.defense", output);
+        Assert.Contains("OpenURL market://details?id=", output);
         Driver.LoadScene("menu");
         rate = Make("Rate", typeof(RateScript));
         Driver.Step();

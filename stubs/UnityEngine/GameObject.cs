@@ -11,7 +11,7 @@ namespace UnityEngine
         [NonSerialized] internal bool isPrefab;
         public int layer;
         public string tag = "Untagged";
-        public bool activeSelf { get; internal set; } = true;
+        internal bool activeSelf { get; set; } = true;
         public Transform transform { get; }
 
         public GameObject(string name = "New Game Object")
