@@ -196,7 +196,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour b in Scripts(go))
                 {
-                    if (b.live && (b.started || !b.destroyed))
+                    if (b.live)
                         action(b);
                 }
             }
