@@ -22,7 +22,7 @@ public class LevelScene
 
     public LEVELCNTRL level;
     public GMCannon cannon;
-    public GameObject completePanel, failPanel, gang, gunOrigPos, zombiePrefab, explosion;
+    public GameObject completePanel, failPanel, gang, gunOrigPos, explosion;
     public FireWeapon weapon;
     public PlayerManager player;
     public PlayerStats stats;
@@ -140,7 +140,7 @@ public class LevelScene
         return z;
     }
 
-    public static MetalBarrel Barrel(string name, Vector3 position, GameObject explosion)
+    static MetalBarrel Barrel(string name, Vector3 position, GameObject explosion)
     {
         GameObject b = Make(name, position);
         b.layer = BarrelLayer;
@@ -332,13 +332,13 @@ public class LevelScene
         if (levelName == "Level12")
             scene.car = CarRide(attack, explosion);
 
-        scene.zombiePrefab = Driver.Prefab(Zombie("Zombie", Vector3.zero, explosion));
+        GameObject zombiePrefab = Driver.Prefab(Zombie("Zombie", Vector3.zero, explosion));
         GameObject lvl = Make("Level", Vector3.zero);
         Type levelType = typeof(LEVELCNTRL).Assembly.GetType(levelName);
         scene.level = (LEVELCNTRL)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(levelType).Invoke(lvl, null);
         scene.level.enemies = new GameObject[15];
         for (int i = 0; i < scene.level.enemies.Length; i++)
-            scene.level.enemies[i] = scene.zombiePrefab;
+            scene.level.enemies[i] = zombiePrefab;
         return scene;
     }
 }

@@ -161,7 +161,7 @@ namespace UnityEngine
             return d < 0 ? d + 360f : d;
         }
 
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        internal static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             if (forward.sqrMagnitude < 1e-10f)
                 return identity;
@@ -320,7 +320,7 @@ namespace UnityEngine
     {
         public float r, g, b, a;
 
-        public Color(float r, float g, float b, float a = 1f)
+        internal Color(float r, float g, float b, float a = 1f)
         {
             this.r = r;
             this.g = g;

@@ -129,13 +129,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
     }
 
     public static class Physics
@@ -192,7 +185,7 @@ namespace UnityEngine
                 {
                     best = t;
                     hit = true;
-                    hitInfo = new RaycastHit { collider = c, point = origin + dir * t, distance = t };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hit;
