@@ -88,11 +88,11 @@ namespace UnityEngine
             {
                 fixedTime -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                ForEachLive(b => Call(b, "FixedUpdate"));
+                ForEachStarted("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
             }
             Time.deltaTime = frameDelta;
-            ForEachLive(b => Call(b, "Update"));
+            ForEachStarted("Update");
             foreach (Invoked i in invokes.FindAll(i => i.time <= Time.time && i.frame < frame))
             {
                 if (invokes.Remove(i) && !i.owner.destroyed)
@@ -115,10 +115,10 @@ namespace UnityEngine
             frame++;
         }
 
-        public static void Run(float seconds, float dt = 0.02f)
+        public static void Run(float seconds)
         {
-            for (float t = 0f; t < seconds - 1e-4f; t += dt)
-                Step(dt);
+            for (float t = 0f; t < seconds - 1e-4f; t += 0.02f)
+                Step();
         }
 
         /// <summary>
@@ -200,6 +200,18 @@ namespace UnityEngine
                         action(b);
                 }
             }
+        }
+
+        /// <summary>
+        /// A per-frame message to the live scripts whose Start has run.
+        /// </summary>
+        static void ForEachStarted(string message)
+        {
+            ForEachLive(b =>
+            {
+                if (b.started)
+                    Call(b, message);
+            });
         }
 
         /// <summary>

@@ -214,15 +214,16 @@ namespace UnityEngine
                     rb.Step(dt);
             }
             List<Collider> all = Colliders(AllLayers);
+            Rigidbody[] bodies = all.ConvertAll(c => c.attachedRigidbody).ToArray();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
             {
                 Collider a = all[i];
-                Rigidbody ra = a.attachedRigidbody;
+                Rigidbody ra = bodies[i];
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider b = all[j];
-                    Rigidbody rb = b.attachedRigidbody;
+                    Rigidbody rb = bodies[j];
                     if ((ra == null && rb == null) || ra == rb)
                         continue;
                     if ((a.Center - b.Center).magnitude >= a.Radius + b.Radius)
