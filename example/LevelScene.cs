@@ -166,7 +166,8 @@ public class LevelScene
     public static PlayerManager Player(LevelScene scene)
     {
         GameObject root = Make("PlayerRoot", new Vector3(0f, 10f, -1f));
-        root.AddComponent<Animator>();
+        // The player's controller starts its upper layer (1) in its empty state.
+        root.AddComponent<Animator>().layerStates = new[] { null, "Upper Layer.empty" };
         GameObject p = Make("Player", root.transform.position, root.transform);
         p.AddComponent<AudioSource>();
         PlayerManager pm = p.AddComponent<PlayerManager>();

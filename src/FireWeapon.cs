@@ -8,7 +8,8 @@ public class FireWeapon : MonoBehaviour
 {
     public static FireWeapon Instance;
     /// <summary>
-    /// Read by each rocket at launch: when on, its explosion is shown by the bullet camera.
+    /// Read by each rocket at launch: when on, its explosion is shown by the bullet camera. Taken
+    /// from the saved "bulletCamOn" preference (1 = on) and set by the bullet-cam button.
     /// </summary>
     public static bool bulletCamOn;
     public Transform gun;
@@ -25,6 +26,7 @@ public class FireWeapon : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        bulletCamOn = PlayerPrefs.GetInt("bulletCamOn") == 1;
     }
 
     void Update()

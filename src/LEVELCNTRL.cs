@@ -51,7 +51,8 @@ public class LEVELCNTRL : MonoBehaviour
     /// <summary>
     /// After the delay, makes enemies[enemy] at a random spawn point: one near the player when
     /// nearPlayer is set and SuitableSpawnTester has any, else one of the non-empty _locs slots.
-    /// OnCreate waits one frame so that the zombie's own Start has run.
+    /// OnCreate waits one frame so that the zombie's own Start has run, and is skipped for one
+    /// that was ragdolled in that frame (RagdollThis turns its root collider off).
     /// </summary>
     protected IEnumerator CreateEnemy(int enemy, float delay, int speed, bool bomb, float animSpeed, bool nearPlayer)
     {
@@ -76,7 +77,8 @@ public class LEVELCNTRL : MonoBehaviour
         GameObject zombie = Instantiate(enemies[enemy], spawn.position, spawn.rotation);
         zombie.GetComponent<ToRagdollEnemy>().health *= healthMultiplier;
         yield return null;
-        zombie.GetComponent<AiZombie>().OnCreate(speed, bomb, animSpeed);
+        if (zombie.GetComponent<Collider>().enabled)
+            zombie.GetComponent<AiZombie>().OnCreate(speed, bomb, animSpeed);
     }
 
     /// <summary>

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Swaps this Image between two sprites to show the bullet-cam setting; the shown code only reads
-/// the saved "bulletCamOn" preference and never writes it.
+/// Swaps this Image between two sprites to show the bullet-cam setting; a click saves the shown
+/// setting as the "bulletCamOn" preference and hands it to the rockets.
 /// </summary>
 public class SetBulletCamPic : MonoBehaviour {
     Image img;
@@ -36,5 +36,7 @@ public class SetBulletCamPic : MonoBehaviour {
             bulletCamOn = true;
             img.sprite = camOn;
         }
+        PlayerPrefs.SetInt("bulletCamOn", bulletCamOn ? 1 : 0);
+        FireWeapon.bulletCamOn = bulletCamOn;
     }
 }

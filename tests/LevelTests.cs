@@ -131,6 +131,35 @@ public class LevelTests : SceneTest
         }
     }
 
+    [Fact]
+    public void J1_CreateEnemy_LeavesAnEnemyShotInItsFirstFrameAStillCorpse()
+    {
+        // The gun holds fire every frame on the head of a zombie standing at Spawn1.
+        LevelScene s = Begin("Level6", sc =>
+        {
+            GameObject.Find("Spawn2").SetActive(false);
+            sc.weapon.fireInterval = 0f;
+            sc.weapon.gun.LookAt(GameObject.Find("Spawn1").transform.position + Vector3.up * 1.7f);
+            sc.weapon.SetFiring(true);
+        });
+        GameObject z = null;
+        while (z == null && Time.time < 5f)
+        {
+            Driver.Step();
+            z = Driver.Scene().FirstOrDefault(g => g.name.EndsWith("(Clone)") && g.GetComponent<ToRagdollEnemy>());
+        }
+        Driver.Step();
+        s.weapon.SetFiring(false);
+        Animator anim = z.GetComponent<Animator>();
+        Assert.False(anim.enabled);
+        Assert.Equal(1, s.cannon.headshotsNmb);
+        int counted = s.level.enemiesNumb;
+        Driver.Run(1f);
+        Assert.False(anim.enabled);
+        Assert.Equal(0f, anim.GetFloat("speed"));
+        Assert.Equal(counted, s.level.enemiesNumb);
+    }
+
     [Theory]
     [InlineData(66f, 0, 0, 3, 4, 3)]
     [InlineData(67f, 9, 1, 2, 9, 2)]

@@ -123,23 +123,36 @@ public class MenuTests : SceneTest
         Assert.Equal(1.5f, RotateGun.speed);
     }
 
-    [Theory]
-    [InlineData(-1, false)]
-    [InlineData(1, true)]
-    [InlineData(2, false)]
-    public void J12_BulletCamButton_ShowsSavedSettingAndToggles(int saved, bool on)
+    [Fact]
+    public void J12_BulletCamButton_SavesSettingThatTheNextRocketFollows()
     {
-        if (saved >= 0)
-            PlayerPrefs.SetInt("bulletCamOn", saved);
-        Image img = Make("BulletCam", typeof(Image)).GetComponent<Image>();
-        SetBulletCamPic pic = img.gameObject.AddComponent<SetBulletCamPic>();
-        pic.camOn = LevelScene.Asset<Sprite>("camOn");
-        img.sprite = pic.camOff = LevelScene.Asset<Sprite>("camOff");
-        Driver.Step();
-        foreach (bool shown in new[] { on, !on, on })
+        // Only a saved 1 is on; a click saves the shown setting, which outlasts a scene load.
+        foreach ((int saved, bool click, bool on) in new[] { (2, false, false), (1, false, true), (-1, true, false), (-1, true, true), (-1, false, true) })
         {
-            Assert.Same(shown ? pic.camOn : pic.camOff, img.sprite);
-            pic.Clicked();
+            if (saved >= 0)
+                PlayerPrefs.SetInt("bulletCamOn", saved);
+            LevelScene s = LevelScene.Build("Level2");
+            CannonCam cam = LevelScene.Make("CannonCam", Vector3.zero).AddComponent<CannonCam>();
+            cam.bulletCam = LevelScene.Make("BulletCam", Vector3.zero);
+            cam.bulletCam.SetActive(false);
+            WeaponTests.Ball(new Vector3(0f, 10f, 10f), 0, 0.5f, 1f);
+            Image img = Make("BulletCamButton", typeof(Image)).GetComponent<Image>();
+            SetBulletCamPic pic = img.gameObject.AddComponent<SetBulletCamPic>();
+            pic.camOn = LevelScene.Asset<Sprite>("camOn");
+            img.sprite = pic.camOff = LevelScene.Asset<Sprite>("camOff");
+            Driver.Step();
+            if (click)
+            {
+                pic.Clicked();
+                Assert.Equal(on ? 1 : 0, PlayerPrefs.GetInt("bulletCamOn"));
+            }
+            Assert.Same(on ? pic.camOn : pic.camOff, img.sprite);
+            s.weapon.SwitchGuns();
+            WeaponTests.Shoot(s.weapon, new Vector3(0f, 10f, 10f));
+            Driver.Run(1f);
+            Assert.Equal(1, WeaponTests.Count("Explosion(Clone)"));
+            Assert.Equal(on, cam.bulletCam.activeSelf);
+            Driver.LoadScene("Level2");
         }
     }
 

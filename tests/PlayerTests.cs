@@ -49,7 +49,7 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void J17_Damage_HurtSoundEveryHalfSecond_DeathUnlessInvincible()
+    public void J17_Damage_HurtSoundAndAnimationEveryHalfSecond_DeathUnlessInvincible()
     {
         PlayerManager pm = LevelScene.Player(new LevelScene());
         Driver.Step();
@@ -61,9 +61,12 @@ public class PlayerTests : SceneTest
         Assert.Equal(150f, PlayerManager.health);
         Assert.Equal(0.75f, GameObject.Find("bar").GetComponent<Image>().fillAmount);
         Assert.Single(hurt.played);
+        Assert.True(anim.GetBool("takingDamage"));
+        anim.parameters.Remove("takingDamage");
         Driver.Run(0.4f);
         Assert.False(pm.InjectDamage(front, 50f));
         Assert.Single(hurt.played);
+        Assert.False(anim.GetBool("takingDamage"));
         Driver.Run(0.2f);
         Assert.False(pm.InjectDamage(front, 50f));
         Assert.Equal(2, hurt.played.Count);

@@ -154,31 +154,6 @@ public class WeaponTests : SceneTest
         Assert.True(spared.velocity == Vector3.zero);
     }
 
-    [Theory, InlineData(true), InlineData(false)]
-    public void J20_BulletCam_ShowsExplosionIfOnAtLaunch(bool on)
-    {
-        LevelScene s = LevelScene.Build("Level2");
-        CannonCam cam = LevelScene.Make("CannonCam", Vector3.zero).AddComponent<CannonCam>();
-        cam.bulletCam = LevelScene.Make("BulletCam", Vector3.zero);
-        cam.bulletCam.SetActive(false);
-        Ball(new Vector3(0f, 10f, 10f), 0, 0.5f, 1f);
-        Driver.Step();
-        try
-        {
-            FireWeapon.bulletCamOn = on;
-            s.weapon.SwitchGuns();
-            Shoot(s.weapon, new Vector3(0f, 10f, 10f));
-            FireWeapon.bulletCamOn = !on;
-            Driver.Run(1f);
-            Assert.Equal(1, Count("Explosion(Clone)"));
-            Assert.Equal(on, cam.bulletCam.activeSelf);
-        }
-        finally
-        {
-            FireWeapon.bulletCamOn = false;
-        }
-    }
-
     [Fact]
     public void J21_EnabledTimeBomb_ExplodesItsBarrelAfterItsTime()
     {

@@ -1,6 +1,7 @@
 // Stand-ins for the engine's parts that the scripts only set or read: animation, sound, cameras,
 // renderers and the art assets (blank placeholders here). Nothing is drawn or heard; what an
-// Animator was told and what an AudioSource played is kept.
+// Animator was told and what an AudioSource played is kept. Nothing plays, so each Animator layer
+// stays in the state that the scene's controller gives it (layerStates).
 using System;
 using System.Collections.Generic;
 
@@ -21,6 +22,10 @@ namespace UnityEngine
         public float speed = 1f;
         public bool applyRootMotion;
         [NonSerialized] internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        /// <summary>
+        /// The state, by full path, that the animator controller sets for each layer.
+        /// </summary>
+        internal string[] layerStates = new string[0];
 
         public static int StringToHash(string name)
         {
@@ -37,11 +42,14 @@ namespace UnityEngine
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 
         /// <summary>
-        /// No animation plays here, so every layer stays in its unnamed default state.
+        /// A layer stays in the state that it is given; one with none keeps hash 0.
         /// </summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo();
+            AnimatorStateInfo info = new AnimatorStateInfo();
+            if (layerIndex < layerStates.Length && layerStates[layerIndex] != null)
+                info.fullPathHash = StringToHash(layerStates[layerIndex]);
+            return info;
         }
     }
 
