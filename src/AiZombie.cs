@@ -27,6 +27,7 @@ public class AiZombie : MonoBehaviour
     GameObject lHand, rHand;
     Collider lColli, rColli;
     bool stopped, forceStop;
+    IEnumerator stoppedCo;
     public bool isAlready;
     public float readySpeed, readyAnimSpd = 1f;
     public bool hasReadyBomb;
@@ -91,7 +92,8 @@ public class AiZombie : MonoBehaviour
 
 
     /// <summary>
-    /// Speed is only taken on the first call; a nonzero speed set earlier, e.g. by Attack, is kept.
+    /// Speed is only taken on the first call; a nonzero speed set earlier, e.g. by Attack, is kept,
+    /// and so is an animator speed set earlier.
     /// Rotation cap grows with the square root of speed: speed 4 gives 200 degrees per second.
     /// </summary>
     public void OnCreate(float speedMov, bool bomb = false, float animSpd = 1f)
@@ -104,8 +106,7 @@ public class AiZombie : MonoBehaviour
             speed = speedMov;
             anim.SetFloat("speed", speed);
         }
-        // Both conditions must hold, so an animator still at speed 1 is never changed here.
-        if (animSpd != 1f && anim.speed != 1f)
+        if (animSpd != 1f && anim.speed == 1f)
         {
             anim.speed = animSpd;
         }
@@ -196,6 +197,7 @@ public class AiZombie : MonoBehaviour
             return;
         if (stopped)
         {
+            StopCoroutine(stoppedCo);
             DesetStopped();
         }
         else if (holdUp)
@@ -311,7 +313,8 @@ public class AiZombie : MonoBehaviour
         forceStop = false;
         stopped = true;
         anim.SetBool("stuck1", true);
-        StartCoroutine(Stopped());
+        stoppedCo = Stopped();
+        StartCoroutine(stoppedCo);
         
     }
 

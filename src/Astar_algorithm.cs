@@ -181,7 +181,7 @@ public class Astar_algorithm : MonoBehaviour
                         open.Add(node1);
                         closestNodes.Add(node1);
                     }
-                    else
+                    else if (!wasInClosed)
                     {
                         closestNodes.Add(node1);
                     }

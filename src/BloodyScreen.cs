@@ -4,8 +4,7 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Flashes a blood overlay for 0.8 s; each hit starts its own timer, so the earliest one can hide
-/// an image a later hit just showed.
+/// Flashes a blood overlay for 0.8 s; a new hit restarts the timer.
 /// </summary>
 public class BloodyScreen : MonoBehaviour
 {
@@ -25,6 +24,7 @@ public class BloodyScreen : MonoBehaviour
         isOn = true;
         image.enabled = true;
         anim.Play();
+        StopAllCoroutines();
         StartCoroutine(DisableThis());
     }
 

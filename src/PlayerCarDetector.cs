@@ -81,14 +81,14 @@ public class PlayerCarDetector : MonoBehaviour {
 			// 2 s.
 			speed -= 12 * Time.deltaTime;
 			if (speed <= 0) {
-				slowin = false;
 				speed = 0;
 			}
 			t += Time.deltaTime/2;
 			car.rotation = Quaternion.Lerp (startRot, newRotti, Mathf.SmoothStep (0, 1, t));
 			if (t > 1) {
 				car.rotation = newRotti;
-				turning = false;
+				// Ends once the car has both turned round and stopped.
+				slowin = speed > 0;
 			}
 
 		} 

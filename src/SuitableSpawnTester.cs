@@ -87,7 +87,7 @@ public class SuitableSpawnTester : MonoBehaviour
                     isListed = true;
                 }
             }
-            } else if(dist < minDist){
+            } else if(dist < minDist || dist > maxDist){
                 if(isListed) {
                     suitSpawns.Remove(trans);
                     isListed = false;

@@ -233,7 +233,7 @@ public class ToRagdollEnemy : MonoBehaviour
         rThigh.AddComponent<CharacterJoint>().connectedBody = h;
         r.drag = 0.5f;
         Rigidbody rk = rKnee.AddComponent<Rigidbody>();
-        lk.mass = mass;
+        rk.mass = mass;
         rKnee.AddComponent<CharacterJoint>().connectedBody = r;
         rk.drag = 0.5f;
         Rigidbody s = spine.AddComponent<Rigidbody>();

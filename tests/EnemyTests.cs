@@ -206,6 +206,14 @@ public class EnemyTests : SceneTest
             Assert.NotNull(hand.GetComponent<HandHit>());
             Assert.True(hand.GetComponent<Collider>().enabled && hand.GetComponent<Collider>().isTrigger);
         }
+        // Shot, it walks on; stuck again, it isn't released by the first stop's wait for a clear way.
+        z.GetComponent<AiZombie>().ShotAt();
+        Assert.False(anim.GetBool("stuck1"));
+        obstacle.SetActive(false);
+        Driver.Run(0.9f);
+        obstacle.SetActive(true);
+        Driver.Run(1f);
+        Assert.True(anim.GetBool("stuck1"));
         obstacle.SetActive(false);
         Driver.Run(2f);
         Assert.False(anim.GetBool("stuck1"));
@@ -313,6 +321,21 @@ public class EnemyTests : SceneTest
         Driver.Step();
         var found = a.ExecuteAstar(target);
         Assert.Equal(path, found == null ? null : string.Join(" ", found.Select(t => t.name)));
+    }
+
+    [Fact]
+    public void J27_Astar_ExpandedNeighbourIsNotTakenUpAgain()
+    {
+        // Expanding B meets A, already expanded: that adds no candidate, so the search goes on
+        // to D, which sees the target, and not back to C, which B doesn't see.
+        foreach (var n in new[] { ("A", 7f, 14f), ("B", 10f, 25f), ("C", -15f, 17f), ("D", 6f, 48f) })
+            LevelScene.Make(n.Item1, new Vector3(n.Item2, 0f, n.Item3)).tag = "node";
+        Ball(new Vector3(0f, 0f, 24f), 10, 8f);
+        Astar_algorithm a = LevelScene.Make("Seeker", Vector3.zero).AddComponent<Astar_algorithm>();
+        a.lmask = 1 << 10;
+        Transform target = LevelScene.Make("Target", new Vector3(0f, 0f, 33f)).transform;
+        Driver.Step();
+        Assert.Equal("A B D", string.Join(" ", a.ExecuteAstar(target)?.Select(t => t.name) ?? new string[0]));
     }
 
     static GameObject LimbPrefab(string name)

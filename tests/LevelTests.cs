@@ -132,6 +132,20 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
+    public void J1_Level12_FirstWaveUsesBothItsFourthAndFifthSpawns()
+    {
+        Begin("Level12", sc =>
+        {
+            for (int i = 1; i <= 3; i++)
+                GameObject.Find("Spawn" + i).SetActive(false);
+        });
+        Driver.Run(7f);
+        List<int> xs = Live().Where(z => z.name.EndsWith("(Clone)")).Select(z => (int)Math.Round(z.transform.position.x)).ToList();
+        Assert.Equal(4, xs.Count);
+        Assert.Equal(new[] { -10, -6 }, xs.Distinct().OrderBy(x => x));
+    }
+
+    [Fact]
     public void J1_CreateEnemy_LeavesAnEnemyShotInItsFirstFrameAStillCorpse()
     {
         // The gun holds fire every frame on the head of a zombie standing at Spawn1.

@@ -164,6 +164,12 @@ public class WorldTests : SceneTest
         Near(stopped, t.position);
         Near(Vector3.left, t.right, 0.001f);
         Assert.InRange(engine.pitch, 0.247f, 0.25f);
+        // A car at 4 stops within half a second of the slow-down and still turns all the way round.
+        car.speed = 4f;
+        t.position = new Vector3(103f, 0f, -5f);
+        car.SetMove(true);
+        Driver.Run(3f);
+        Near(Vector3.right, t.right, 0.001f);
         // A slow-down that comes while the engine still speeds up stops that.
         car.StartSpeedUp();
         Driver.Run(0.5f);
