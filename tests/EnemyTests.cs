@@ -315,12 +315,18 @@ public class EnemyTests : SceneTest
         // Sees the target but can't be seen from the seeker, so it can't start a path.
         LevelScene.Make("N3", new Vector3(3f, 0f, 32f)).tag = "node";
         Ball(new Vector3(0f, 0f, 20f), 10, 7f);
+        Assert.Equal(path, AstarPath(tz));
+    }
+
+    /// <summary>The node names on the path a seeker at the origin finds to z, walls on layer 10.</summary>
+    static string AstarPath(float z)
+    {
         Astar_algorithm a = LevelScene.Make("Seeker", Vector3.zero).AddComponent<Astar_algorithm>();
         a.lmask = 1 << 10;
-        Transform target = LevelScene.Make("Target", new Vector3(0f, 0f, tz)).transform;
+        Transform target = LevelScene.Make("Target", new Vector3(0f, 0f, z)).transform;
         Driver.Step();
         var found = a.ExecuteAstar(target);
-        Assert.Equal(path, found == null ? null : string.Join(" ", found.Select(t => t.name)));
+        return found == null ? null : string.Join(" ", found.Select(t => t.name));
     }
 
     [Fact]
@@ -331,11 +337,7 @@ public class EnemyTests : SceneTest
         foreach (var n in new[] { ("A", 7f, 14f), ("B", 10f, 25f), ("C", -15f, 17f), ("D", 6f, 48f) })
             LevelScene.Make(n.Item1, new Vector3(n.Item2, 0f, n.Item3)).tag = "node";
         Ball(new Vector3(0f, 0f, 24f), 10, 8f);
-        Astar_algorithm a = LevelScene.Make("Seeker", Vector3.zero).AddComponent<Astar_algorithm>();
-        a.lmask = 1 << 10;
-        Transform target = LevelScene.Make("Target", new Vector3(0f, 0f, 33f)).transform;
-        Driver.Step();
-        Assert.Equal("A B D", string.Join(" ", a.ExecuteAstar(target)?.Select(t => t.name) ?? new string[0]));
+        Assert.Equal("A B D", AstarPath(33f));
     }
 
     static GameObject LimbPrefab(string name)

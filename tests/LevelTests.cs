@@ -142,6 +142,7 @@ public class LevelTests : SceneTest
         Driver.Run(7f);
         List<int> xs = Live().Where(z => z.name.EndsWith("(Clone)")).Select(z => (int)Math.Round(z.transform.position.x)).ToList();
         Assert.Equal(4, xs.Count);
+        // Spawn4 stands at x -10, Spawn5 at -6.
         Assert.Equal(new[] { -10, -6 }, xs.Distinct().OrderBy(x => x));
     }
 
