@@ -1,10 +1,6 @@
 using UnityEngine;
 public class AlertVehicle : MonoBehaviour
 {
-    public AlertVehicle()
-    {
-    }
-
     void Start()
     {
 

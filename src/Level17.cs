@@ -3,10 +3,6 @@ using UnityEngine;
 public class Level17 : LEVELCNTRL
 {
 
-    public Level17() : base()
-    {
-    }
-
     void Awake()
     {
         // Set in Awake so the value is in place before any Start in the scene runs.

@@ -16,10 +16,6 @@ public class Level18 : LEVELCNTRL
 
 
 
-    public Level18() : base()
-    {
-    }
-
     void Awake()
     {
         // Set in Awake so the value is in place before any Start in the scene runs.

@@ -16,10 +16,6 @@ public class Level19 : LEVELCNTRL
 
 
 
-    public Level19() : base()
-    {
-    }
-
     void Awake()
     {
         carsHavePuskuri = false;

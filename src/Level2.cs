@@ -16,10 +16,6 @@ public class Level2 : LEVELCNTRL
 
 
 
-    public Level2() : base()
-    {
-    }
-
     void Awake()
     {
         // Set in Awake so the value is in place before any Start in the scene runs.

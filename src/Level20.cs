@@ -16,10 +16,6 @@ public class Level20 : LEVELCNTRL
 
 
 
-    public Level20() : base()
-    {
-    }
-
     void Awake()
     {
         carsHavePuskuri = false;

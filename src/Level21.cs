@@ -14,10 +14,6 @@ public class Level21 : LEVELCNTRL
     bool distReached = true;
     float deltaDist = 50.0f;
 
-    public Level21()
-    {
-    }
-
     void Awake()
     {
         carsHavePuskuri = false;

@@ -14,10 +14,6 @@ public class Level22 : LEVELCNTRL
     bool distReached = true;
     float deltaDist = 50.0f;
 
-    public Level22()
-    {
-    }
-
     void Awake()
     {
         carsHavePuskuri = false;
