@@ -25,7 +25,7 @@ public class HandHit : MonoBehaviour {
 
 		if(other.gameObject.layer == 13){
 			other.gameObject.GetComponentInParent<PutRigidbody>().PutRB(false);
-		} else if(layer ==0 && (bool)other.gameObject.GetComponent<Rigidbody>()){
+		} else if(layer ==0 && other.gameObject.GetComponent<Rigidbody>()){
 			rb = other.gameObject.GetComponent<Rigidbody>();
 
 			// Impulse scales with mass, e.g. a 2 kg body gets 4.6 per axis.

@@ -96,20 +96,20 @@ public class Mutilator : MonoBehaviour, IMutilator {
             case SpewBlood.BodyParts.lHand:
                 e_num = 0;
                 // Hands spawn one unit below partPlace; legs spawn at partPlace itself.
-                bpClone = (GameObject)Instantiate(bpReserve[e_num], partPlace.position - Vector3.up, Quaternion.identity);
+                bpClone = Instantiate(bpReserve[e_num], partPlace.position - Vector3.up, Quaternion.identity);
                 
                 break;
             case SpewBlood.BodyParts.lLeg:
                 e_num = 1;
-                bpClone = (GameObject)Instantiate(bpReserve[e_num], partPlace.position, Quaternion.identity);
+                bpClone = Instantiate(bpReserve[e_num], partPlace.position, Quaternion.identity);
                 break;
             case SpewBlood.BodyParts.rHand:
                 e_num = 0;
-                bpClone = (GameObject)Instantiate(bpReserve[e_num], partPlace.position - Vector3.up, Quaternion.identity);
+                bpClone = Instantiate(bpReserve[e_num], partPlace.position - Vector3.up, Quaternion.identity);
                 break;
             case SpewBlood.BodyParts.rLeg:
                 e_num = 1;
-                bpClone = (GameObject)Instantiate(bpReserve[e_num], partPlace.position, Quaternion.identity);
+                bpClone = Instantiate(bpReserve[e_num], partPlace.position, Quaternion.identity);
                 break;
         }
 

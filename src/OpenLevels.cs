@@ -12,8 +12,7 @@ public class OpenLevels : MonoBehaviour {
 			// A level already completed shows the sprite index stored under "m" plus its number.
 			// The next open level shows open[0].
 			if (lvlNumber - 1 != PlayerPrefs.GetInt ("FirstMapCompleted")) {
-				int spriteIndex = PlayerPrefs.GetInt ("m" + lvlNumber);
-				GetComponent<Image> ().sprite = open [spriteIndex];
+				GetComponent<Image> ().sprite = open [PlayerPrefs.GetInt ("m" + lvlNumber)];
 			} else {
 				GetComponent<Image> ().sprite = open [0];
 			}

@@ -8,8 +8,7 @@ public class SensSlider : MonoBehaviour {
 		slider = GetComponent<Slider> ();
 		// Restores the saved slider position in Awake, before the first frame.
 		if (PlayerPrefs.HasKey ("sensitivity")) {
-			float tmp = PlayerPrefs.GetFloat ("sensitivity");
-			slider.value = tmp;
+			slider.value = PlayerPrefs.GetFloat ("sensitivity");
 		}
 	}
 	public void SensChanged()

@@ -269,8 +269,8 @@ public class ToRagdollEnemy : MonoBehaviour
             povY = Random.Range(0.7f * povY, povY);
             // hitPos is used as a direction, so its magnitude scales the push.
             bPart.GetComponent<Rigidbody>().AddForce(hitPos * pov * 2.5f + Vector3.up * povY * 1.5f, ForceMode.VelocityChange);
-            h.GetComponent<Rigidbody>().AddForce(hitPos * pov * 2.5f + Vector3.up * povY * 1.5f, ForceMode.VelocityChange);
-            s.GetComponent<Rigidbody>().AddForce(hitPos * pov * 2.0f + Vector3.up * povY * 1f, ForceMode.VelocityChange);
+            h.AddForce(hitPos * pov * 2.5f + Vector3.up * povY * 1.5f, ForceMode.VelocityChange);
+            s.AddForce(hitPos * pov * 2.0f + Vector3.up * povY * 1f, ForceMode.VelocityChange);
         }
         else
         {
