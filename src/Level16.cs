@@ -52,13 +52,13 @@ public class Level16 : LEVELCNTRL {
         // spawn points by name.
         fe = GameObject.FindGameObjectsWithTag("spawn");
         _locs = new GameObject[3];
-        foreach (GameObject go in fe) {
-            if (go.name == "Spawn1") {
-                _locs[0] = go;
-            } else if (go.name == "Spawn2") {
-                _locs[1] = go;
-            } else if (go.name == "Spawn3") {
-                _locs[2] = go;
+        foreach (GameObject spawn in fe) {
+            if (spawn.name == "Spawn1") {
+                _locs[0] = spawn;
+            } else if (spawn.name == "Spawn2") {
+                _locs[1] = spawn;
+            } else if (spawn.name == "Spawn3") {
+                _locs[2] = spawn;
             }
         }
          // The first wave is requested half a second after Start, which leaves time for the setup
@@ -110,13 +110,13 @@ public class Level16 : LEVELCNTRL {
                     // The spawn array is rebuilt so this stage's cars appear only at Spawn4 to
                     // Spawn6. If a name is missing from the scene, its slot stays null.
                     _locs = new GameObject[3];
-                    foreach (GameObject go in fe) {
-                        if (go.name == "Spawn4") {
-                            _locs[0] = go;
-                        } else if (go.name == "Spawn5") {
-                            _locs[1] = go;
-                        } else if (go.name == "Spawn6") {
-                            _locs[2] = go;
+                    foreach (GameObject spawn in fe) {
+                        if (spawn.name == "Spawn4") {
+                            _locs[0] = spawn;
+                        } else if (spawn.name == "Spawn5") {
+                            _locs[1] = spawn;
+                        } else if (spawn.name == "Spawn6") {
+                            _locs[2] = spawn;
                         }
                     }
                     if (wave == 0) {
@@ -154,13 +154,13 @@ public class Level16 : LEVELCNTRL {
                     break;
                 case 2:
                     _locs = new GameObject[3];
-                    foreach (GameObject go in fe) {
-                        if (go.name == "Spawn7") {
-                            _locs[0] = go;
-                        } else if (go.name == "Spawn8") {
-                            _locs[1] = go;
-                        } else if (go.name == "Spawn9") {
-                            _locs[2] = go;
+                    foreach (GameObject spawn in fe) {
+                        if (spawn.name == "Spawn7") {
+                            _locs[0] = spawn;
+                        } else if (spawn.name == "Spawn8") {
+                            _locs[1] = spawn;
+                        } else if (spawn.name == "Spawn9") {
+                            _locs[2] = spawn;
                         }
                     }
                     if (wave == 0) {
@@ -195,13 +195,13 @@ public class Level16 : LEVELCNTRL {
                     break;
                 case 3:
                     _locs = new GameObject[3];
-                    foreach (GameObject go in fe) {
-                        if (go.name == "Spawn10") {
-                            _locs[0] = go;
-                        } else if (go.name == "Spawn11") {
-                            _locs[1] = go;
-                        } else if (go.name == "Spawn12") {
-                            _locs[2] = go;
+                    foreach (GameObject spawn in fe) {
+                        if (spawn.name == "Spawn10") {
+                            _locs[0] = spawn;
+                        } else if (spawn.name == "Spawn11") {
+                            _locs[1] = spawn;
+                        } else if (spawn.name == "Spawn12") {
+                            _locs[2] = spawn;
                         }
                     }
                     if (wave == 0) {
@@ -235,31 +235,31 @@ public class Level16 : LEVELCNTRL {
                     // The final stage rebuilds the array with all twelve spawn points, so the
                     // mixed wave can come from any of them.
                     _locs = new GameObject[12];
-                    foreach (GameObject go in fe) {
-                        if (go.name == "Spawn1") {
-                            _locs[0] = go;
-                        } else if (go.name == "Spawn2") {
-                            _locs[1] = go;
-                        } else if (go.name == "Spawn3") {
-                            _locs[2] = go;
-                        } else if (go.name == "Spawn4") {
-                            _locs[3] = go;
-                        } else if (go.name == "Spawn5") {
-                            _locs[4] = go;
-                        } else if (go.name == "Spawn6") {
-                            _locs[5] = go;
-                        } else if (go.name == "Spawn7") {
-                            _locs[6] = go;
-                        } else if (go.name == "Spawn8") {
-                            _locs[7] = go;
-                        } else if (go.name == "Spawn9") {
-                            _locs[8] = go;
-                        } else if (go.name == "Spawn10") {
-                            _locs[9] = go;
-                        } else if (go.name == "Spawn11") {
-                            _locs[10] = go;
-                        } else if (go.name == "Spawn12") {
-                            _locs[11] = go;
+                    foreach (GameObject spawn in fe) {
+                        if (spawn.name == "Spawn1") {
+                            _locs[0] = spawn;
+                        } else if (spawn.name == "Spawn2") {
+                            _locs[1] = spawn;
+                        } else if (spawn.name == "Spawn3") {
+                            _locs[2] = spawn;
+                        } else if (spawn.name == "Spawn4") {
+                            _locs[3] = spawn;
+                        } else if (spawn.name == "Spawn5") {
+                            _locs[4] = spawn;
+                        } else if (spawn.name == "Spawn6") {
+                            _locs[5] = spawn;
+                        } else if (spawn.name == "Spawn7") {
+                            _locs[6] = spawn;
+                        } else if (spawn.name == "Spawn8") {
+                            _locs[7] = spawn;
+                        } else if (spawn.name == "Spawn9") {
+                            _locs[8] = spawn;
+                        } else if (spawn.name == "Spawn10") {
+                            _locs[9] = spawn;
+                        } else if (spawn.name == "Spawn11") {
+                            _locs[10] = spawn;
+                        } else if (spawn.name == "Spawn12") {
+                            _locs[11] = spawn;
                         }
                     }
                     if (wave == 0) {

@@ -60,23 +60,23 @@ public class Level17 : LEVELCNTRL
 
         // Slots are filled by name, so the order of _locs does not depend on search order. A
         // missing name leaves its slot null.
-        foreach (GameObject _gm in fe)
+        foreach (GameObject spawn in fe)
         {
-            if (_gm.name == "Spawn1")
+            if (spawn.name == "Spawn1")
             {
-                _locs[0] = _gm;
+                _locs[0] = spawn;
             }
-            else if (_gm.name == "Spawn2")
+            else if (spawn.name == "Spawn2")
             {
-                _locs[1] = _gm;
+                _locs[1] = spawn;
             }
-            else if (_gm.name == "Spawn3")
+            else if (spawn.name == "Spawn3")
             {
-                _locs[2] = _gm;
+                _locs[2] = spawn;
             }
-            else if (_gm.name == "Spawn4")
+            else if (spawn.name == "Spawn4")
             {
-                _locs[3] = _gm;
+                _locs[3] = spawn;
             }
         }
 
@@ -167,19 +167,19 @@ public class Level17 : LEVELCNTRL
                         // stage.
                         _locs = new GameObject[3];
 
-                        foreach (GameObject _gm in fe)
+                        foreach (GameObject spawn in fe)
                         {
-                            if (_gm.name == "Spawn5")
+                            if (spawn.name == "Spawn5")
                             {
-                                _locs[0] = _gm;
+                                _locs[0] = spawn;
                             }
-                            else if (_gm.name == "Spawn6")
+                            else if (spawn.name == "Spawn6")
                             {
-                                _locs[1] = _gm;
+                                _locs[1] = spawn;
                             }
-                            else if (_gm.name == "Spawn7")
+                            else if (spawn.name == "Spawn7")
                             {
-                                _locs[2] = _gm;
+                                _locs[2] = spawn;
                             }
                         }
 
@@ -239,19 +239,19 @@ public class Level17 : LEVELCNTRL
                     {
                         _locs = new GameObject[3];
 
-                        foreach (GameObject _gm in fe)
+                        foreach (GameObject spawn in fe)
                         {
-                            if (_gm.name == "Spawn8")
+                            if (spawn.name == "Spawn8")
                             {
-                                _locs[0] = _gm;
+                                _locs[0] = spawn;
                             }
-                            else if (_gm.name == "Spawn9")
+                            else if (spawn.name == "Spawn9")
                             {
-                                _locs[1] = _gm;
+                                _locs[1] = spawn;
                             }
-                            else if (_gm.name == "Spawn10")
+                            else if (spawn.name == "Spawn10")
                             {
-                                _locs[2] = _gm;
+                                _locs[2] = spawn;
                             }
                         }
 

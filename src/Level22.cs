@@ -55,12 +55,12 @@ public class Level22 : LEVELCNTRL
         fe = GameObject.FindGameObjectsWithTag("spawn");
         // A slot stays null when no tagged object has the matching name.
         _locs = new GameObject[2];
-        foreach (GameObject fet1 in fe)
+        foreach (GameObject spawn in fe)
         {
-            if (fet1.name == "Spawn1")
-                _locs[0] = fet1;
-            else if (fet1.name == "Spawn2")
-                _locs[1] = fet1;
+            if (spawn.name == "Spawn1")
+                _locs[0] = spawn;
+            else if (spawn.name == "Spawn2")
+                _locs[1] = spawn;
         }
         // The first wave starts after 2 seconds, against 0.5 in Level21.
         Invoke("ManageEnemies", 2.0f);
@@ -112,16 +112,16 @@ public class Level22 : LEVELCNTRL
                     // Replaces the two stage-0 points with Spawn3 to Spawn6. This runs only on the
                     // call that starts stage 1, because waveFinal is 0 and stage then advances.
                     _locs = new GameObject[4];
-                    foreach (GameObject fet1 in fe)
+                    foreach (GameObject spawn in fe)
                     {
-                        if (fet1.name == "Spawn3")
-                            _locs[0] = fet1;
-                        else if (fet1.name == "Spawn4")
-                            _locs[1] = fet1;
-                        else if (fet1.name == "Spawn5")
-                            _locs[2] = fet1;
-                        else if (fet1.name == "Spawn6")
-                            _locs[3] = fet1;
+                        if (spawn.name == "Spawn3")
+                            _locs[0] = spawn;
+                        else if (spawn.name == "Spawn4")
+                            _locs[1] = spawn;
+                        else if (spawn.name == "Spawn5")
+                            _locs[2] = spawn;
+                        else if (spawn.name == "Spawn6")
+                            _locs[3] = spawn;
                     }
                     startTime = 1.0f;
                     if (wave == 0)

@@ -55,29 +55,29 @@ public class Level23 : LEVELCNTRL
         this.fe = GameObject.FindGameObjectsWithTag("spawn");
         // Slots stay null when a spawn with that name is missing from the scene.
         this._locs = new GameObject[4];
-        foreach (GameObject _cur in this.fe)
+        foreach (GameObject spawn in this.fe)
         {
-            if (_cur.name == "Spawn1")
+            if (spawn.name == "Spawn1")
             {
-                this._locs[0] = _cur;
+                this._locs[0] = spawn;
             }
             else
             {
-                if (_cur.name == "Spawn2")
+                if (spawn.name == "Spawn2")
                 {
-                    this._locs[1] = _cur;
+                    this._locs[1] = spawn;
                 }
                 else
                 {
-                    if (_cur.name == "Spawn3")
+                    if (spawn.name == "Spawn3")
                     {
-                        this._locs[2] = _cur;
+                        this._locs[2] = spawn;
                     }
                     else
                     {
-                        if (_cur.name == "Spawn4")
+                        if (spawn.name == "Spawn4")
                         {
-                            this._locs[3] = _cur;
+                            this._locs[3] = spawn;
                         }
                     }
                 }
@@ -162,23 +162,23 @@ public class Level23 : LEVELCNTRL
                     // Each stage rebuilds _locs so CreateEnemy draws only from the spawns listed
                     // for that stage.
                     this._locs = new GameObject[4];
-                    foreach (GameObject _cur in this.fe)
+                    foreach (GameObject spawn in this.fe)
                     {
-                        if (_cur.name == "Spawn6")
+                        if (spawn.name == "Spawn6")
                         {
-                            this._locs[0] = _cur;
+                            this._locs[0] = spawn;
                         }
-                        else if (_cur.name == "Spawn5")
+                        else if (spawn.name == "Spawn5")
                         {
-                            this._locs[1] = _cur;
+                            this._locs[1] = spawn;
                         }
-                        else if (_cur.name == "Spawn3")
+                        else if (spawn.name == "Spawn3")
                         {
-                            this._locs[2] = _cur;
+                            this._locs[2] = spawn;
                         }
-                        else if (_cur.name == "Spawn4")
+                        else if (spawn.name == "Spawn4")
                         {
-                            this._locs[3] = _cur;
+                            this._locs[3] = spawn;
                         }
                     }
                     this.startTime = 1f;
@@ -218,27 +218,27 @@ public class Level23 : LEVELCNTRL
                     // 4.
                     this.friend.GetComponent<Civilian>().StartMoving();
                     this._locs = new GameObject[5];
-                    foreach (GameObject _cur in this.fe)
+                    foreach (GameObject spawn in this.fe)
                     {
-                        if (_cur.name == "Spawn6")
+                        if (spawn.name == "Spawn6")
                         {
-                            this._locs[0] = _cur;
+                            this._locs[0] = spawn;
                         }
-                        else if (_cur.name == "Spawn5")
+                        else if (spawn.name == "Spawn5")
                         {
-                            this._locs[1] = _cur;
+                            this._locs[1] = spawn;
                         }
-                        else if (_cur.name == "Spawn7")
+                        else if (spawn.name == "Spawn7")
                         {
-                            this._locs[2] = _cur;
+                            this._locs[2] = spawn;
                         }
-                        else if (_cur.name == "Spawn8")
+                        else if (spawn.name == "Spawn8")
                         {
-                            this._locs[3] = _cur;
+                            this._locs[3] = spawn;
                         }
-                        else if (_cur.name == "Spawn9")
+                        else if (spawn.name == "Spawn9")
                         {
-                            this._locs[4] = _cur;
+                            this._locs[4] = spawn;
                         }
                     }
                     this.startTime = 1f;
@@ -277,27 +277,27 @@ public class Level23 : LEVELCNTRL
                     break;
                 case 3:
                     this._locs = new GameObject[5];
-                    foreach (GameObject _cur in this.fe)
+                    foreach (GameObject spawn in this.fe)
                     {
-                        if (_cur.name == "Spawn10")
+                        if (spawn.name == "Spawn10")
                         {
-                            this._locs[0] = _cur;
+                            this._locs[0] = spawn;
                         }
-                        else if (_cur.name == "Spawn11")
+                        else if (spawn.name == "Spawn11")
                         {
-                            this._locs[1] = _cur;
+                            this._locs[1] = spawn;
                         }
-                        else if (_cur.name == "Spawn7")
+                        else if (spawn.name == "Spawn7")
                         {
-                            this._locs[2] = _cur;
+                            this._locs[2] = spawn;
                         }
-                        else if (_cur.name == "Spawn8")
+                        else if (spawn.name == "Spawn8")
                         {
-                            this._locs[3] = _cur;
+                            this._locs[3] = spawn;
                         }
-                        else if (_cur.name == "Spawn9")
+                        else if (spawn.name == "Spawn9")
                         {
-                            this._locs[4] = _cur;
+                            this._locs[4] = spawn;
                         }
                     }
                     this.startTime = 1f;
@@ -335,15 +335,15 @@ public class Level23 : LEVELCNTRL
                 case 4:
                     this.friend.GetComponent<Civilian>().StartMoving();
                     this._locs = new GameObject[2];
-                    foreach (GameObject _cur in this.fe)
+                    foreach (GameObject spawn in this.fe)
                     {
-                        if (_cur.name == "Spawn10")
+                        if (spawn.name == "Spawn10")
                         {
-                            this._locs[0] = _cur;
+                            this._locs[0] = spawn;
                         }
-                        else if (_cur.name == "Spawn11")
+                        else if (spawn.name == "Spawn11")
                         {
-                            this._locs[1] = _cur;
+                            this._locs[1] = spawn;
                         }
                     }
                     this.startTime = 1f;

@@ -51,35 +51,35 @@ public class Level4 : LEVELCNTRL
         this.fe = GameObject.FindGameObjectsWithTag("spawn");
         // Slots 0-4 map to Spawn1-Spawn5; a slot stays null if that name is absent.
         this._locs = new GameObject[5];
-        foreach (GameObject _cur in this.fe)
+        foreach (GameObject spawn in this.fe)
         {
-            if (_cur.name == "Spawn1")
+            if (spawn.name == "Spawn1")
             {
-                this._locs[0] = _cur;
+                this._locs[0] = spawn;
             }
             else
             {
-                if (_cur.name == "Spawn2")
+                if (spawn.name == "Spawn2")
                 {
-                    this._locs[1] = _cur;
+                    this._locs[1] = spawn;
                 }
                 else
                 {
-                    if (_cur.name == "Spawn3")
+                    if (spawn.name == "Spawn3")
                     {
-                        this._locs[2] = _cur;
+                        this._locs[2] = spawn;
                     }
                     else
                     {
-                        if (_cur.name == "Spawn4")
+                        if (spawn.name == "Spawn4")
                         {
-                            this._locs[3] = _cur;
+                            this._locs[3] = spawn;
                         }
                         else
                         {
-                            if (_cur.name == "Spawn5")
+                            if (spawn.name == "Spawn5")
                             {
-                                this._locs[4] = _cur;
+                                this._locs[4] = spawn;
                             }
                         }
                     }
@@ -134,11 +134,11 @@ public class Level4 : LEVELCNTRL
                     // Throws if no object named "TimeBomb" exists or it lacks the component.
                     GameObject.Find("TimeBomb").GetComponent<TimeBomb>().enabled = true;
                     this._locs = new GameObject[1];
-                    foreach (GameObject _cur in this.fe)
+                    foreach (GameObject spawn in this.fe)
                     {
-                        if (_cur.name == "Spawn6")
+                        if (spawn.name == "Spawn6")
                         {
-                            this._locs[0] = _cur;
+                            this._locs[0] = spawn;
                         }
                     }
                     // The wave stays 0 here, so these settings are applied whenever this stage
