@@ -60,9 +60,9 @@ using TMPro;
 		bar.fillAmount = health / max_health;
 		aSource.PlayOneShot (collect);
 	}
-    public bool InjectDamage(Vector3 enemy, float dama) {
+    public bool InjectDamage(Vector3 enemy, float damage) {
 		// Health drops on every hit, but the hurt sound and animation run at most once per 0.5 s.
-		health -= dama;
+		health -= damage;
         
 		if (health>0&&Time.time > hitTime) {
 			// The damage animation fires only when the upper layer (index 1) is in its empty
