@@ -9,12 +9,12 @@ using UnityEngine.UI;
 public class BloodyScreen : MonoBehaviour
 {
     Animation anim;
-    UnityEngine.UI.Image image;
+    Image image;
     public bool isOn;
 	// Use this for initialization
 	void Start ()
     {
-        image = GetComponent<UnityEngine.UI.Image>();
+        image = GetComponent<Image>();
         image.enabled = false;
         anim = GetComponent<Animation>();
 	}

@@ -9,7 +9,7 @@ public class Level23 : LEVELCNTRL
 {
     private float startPos;
 
-    private System.Collections.IEnumerator distcheck;
+    private IEnumerator distcheck;
 
     private bool distReached = true;
 

@@ -8,7 +8,7 @@ public class Level3 : LEVELCNTRL
 {
     private float startPos;
 
-    private System.Collections.IEnumerator distcheck;
+    private IEnumerator distcheck;
 
     private bool distReached = true;
 
